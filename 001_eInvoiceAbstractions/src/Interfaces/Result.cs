@@ -46,3 +46,23 @@ public class Result<T>
     /// </summary>
     public static Result<T> Failure(string errorMessage) => new Result<T>(false, default(T), errorMessage);
 }
+
+/// <summary>
+/// Result of an operation that has no value: success, or failure with a message.
+/// </summary>
+public class Result
+{
+    public bool IsSuccess { get; }
+    public bool IsFailure => !IsSuccess;
+    public string ErrorMessage { get; }
+
+    private Result(bool isSuccess, string errorMessage)
+    {
+        IsSuccess = isSuccess;
+        ErrorMessage = errorMessage;
+    }
+
+    public static Result Success() => new Result(true, string.Empty);
+
+    public static Result Failure(string errorMessage) => new Result(false, errorMessage);
+}

@@ -85,7 +85,7 @@ public class TaxDataHelper
     /// <param name="category">The category of tax data to retrieve.</param>
     /// <param name="taxData">The object containing the tax data if the retrieval is successful. This parameter is set to null if the retrieval fails.</param>
     /// <returns>True if the tax data is successfully retrieved; otherwise, false.</returns>
-    public bool GetDataForCulture(System.Globalization.CultureInfo ci, string category,  out TaxData? taxData)
+    public bool GetDataForCulture(System.Globalization.CultureInfo ci, string category, ref TaxData? taxData)
     {
         taxData = null;
         if (!_taxData.TryGetValue(category, out var t))

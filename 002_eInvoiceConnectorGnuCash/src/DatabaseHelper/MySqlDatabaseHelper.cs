@@ -1,4 +1,3 @@
-using eInvoice.Core.Extensions;
 using DbCommand = System.Data.Common.DbCommand;
 using MySqlConnector;
 

@@ -1,5 +1,4 @@
 using eInvoice.Core;
-using eInvoice.Core.Extensions;
 
 namespace eInvoice.Connector.GnuCash.Data.Gnucash
 {

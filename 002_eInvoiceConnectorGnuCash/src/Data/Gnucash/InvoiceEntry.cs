@@ -1,7 +1,6 @@
 using eInvoice.Abstractions.Dto;
 using eInvoice.Abstractions.Interfaces;
 using eInvoice.Abstractions.Utilities;
-using eInvoice.Abstractions.Utilities.Extensions;
 
 namespace eInvoice.Connector.GnuCash.Data.Gnucash
 {

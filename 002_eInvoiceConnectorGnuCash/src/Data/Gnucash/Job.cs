@@ -1,7 +1,6 @@
 using eInvoice.Abstractions.Dto;
 using eInvoice.Abstractions.Interfaces;
 using eInvoice.Core;
-using eInvoice.Core.Extensions;
 
 namespace eInvoice.Connector.GnuCash.Data.Gnucash
 {

@@ -1,0 +1,55 @@
+using eInvoice.Connector.GnuCash;
+using eInvoice.Connector.GnuCash.DatabaseHelper;
+using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.Configuration;
+
+namespace eInvoice.Tests;
+
+/// <summary>
+/// The stand-in GnuCash book (stubs/gnucash) loaded from its dump into a fresh SQLite file.
+/// </summary>
+public static class Book
+{
+    public static readonly Dictionary<string, string> AliasTable = new(StringComparer.OrdinalIgnoreCase)
+    {
+        ["USt-IdNr"] = "vat",
+        ["Leitweg-ID"] = "buyerRef",
+    };
+
+    public static string CreateSqlite()
+    {
+        var file = Path.Combine(Path.GetTempPath(), $"book-{Guid.NewGuid():N}.gnucash");
+        using (var connection = new SqliteConnection($"Data Source={file};Pooling=false"))
+        {
+            connection.Open();
+            using var cmd = connection.CreateCommand();
+            cmd.CommandText = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "sample-sqlite.sql"));
+            cmd.ExecuteNonQuery();
+        }
+        return file;
+    }
+
+    public static IConfiguration Settings(Dictionary<string, string?>? more = null)
+    {
+        var values = new Dictionary<string, string?>
+        {
+            ["eInvoice.Connector.GnuCash:DefaultCountry"] = "Germany",
+            ["eInvoice.Connector.GnuCash:Culture"] = "de-DE",
+            ["eInvoice.Connector.GnuCash:DeliveryDateFormat"] = "yyyy-MM-dd",
+            ["eInvoice.Connector.GnuCash:AccountIBAN"] = "DE02120300000000202051",
+            ["eInvoice.Connector.GnuCash:AccountBIC"] = "BYLADEM1001",
+            ["eInvoice.Connector.GnuCash:AccountOwner"] = "Beispiel Software GmbH",
+        };
+        foreach (var kv in more ?? new()) values[kv.Key] = kv.Value;
+        return new ConfigurationBuilder().AddInMemoryCollection(values).Build();
+    }
+
+    public static GnuCashHelper Open(string? file = null, IConfiguration? settings = null)
+    {
+        var helper = new GnuCashHelper(settings ?? Settings(), AliasTable);
+        if (!ConnectStringBuilder.CreateGnuCashConnectString(DatabaseTypes.SQLite, out var ex, out var connect, file ?? CreateSqlite(), null, null, null, null, null)
+            || !helper.Initialize(DatabaseTypes.SQLite, connect!, out ex))
+            throw new Exception("Cannot open the sample book", ex);
+        return helper;
+    }
+}
