@@ -506,6 +506,49 @@ namespace eInvoiceBridge.Cli
         }
 
         /// <summary>
+        /// Prints the usage; needs neither settings nor a database.
+        /// </summary>
+        private static void DisplayCommandLineHelp()
+        {
+            Console.WriteLine("""
+                eInvoiceBridge.Cli - invoices from a GnuCash book to documents, PDF, XRechnung and ZUGFeRD
+
+                Usage: eInvoiceBridge.Cli --Section:Key=value [--Section:Key=value ...]
+                       eInvoiceBridge.Cli -h | --help | -?
+
+                Settings come from appsettings.json (beside the program or in its config/ folder);
+                every setting can be given on the command line as --Section:Key=value.
+
+                Connection (eInvoiceBridge.Core:Connection):
+                  DatabaseType=SQLite|MySQL|PostgreSQL, FileName (SQLite), Host, Port, DatabaseName, User, Password
+                  EncryptedKey=<key>          a connection made by CreateKey (takes precedence)
+                  CreateKey=1                 print the EncryptedKey line for the current connection
+
+                What to create (eInvoiceBridge.Cli), true or false:
+                  CreateExpandedTemplate      the invoice document from the template (InvoiceOutputFile)
+                  CreatePDF                   a PDF/A-3 of the document
+                  CreateXRechnung             the XRechnung XML (XRechnungOutputFile)
+                  CreateValidationReport      validate the XRechnung (ValidationOutputPath)
+                  CreateZUGfERD               the PDF with the XRechnung embedded
+                  MaxDegreeOfParallelism      invoices processed at once
+                  Steps that a later step needs are run as well; their files are deleted afterwards.
+                  Output paths are Liquid patterns, e.g. out/{{ InvoiceId }}/invoice
+
+                Filters (eInvoiceBridge.Core:Filter): InvoiceId, Customer, Date (yyyyMMdd)
+                  exact value, wildcards * and ?, or a regular expression as r:<regex>.
+                  Without any filter no invoice is processed.
+
+                Address dump (eInvoiceBridge.Core:Addresses): Dump=true, OutputFile, Delimiter, Encoding
+
+                Example:
+                  eInvoiceBridge.Cli --eInvoiceBridge.Core:Connection:FileName=book.gnucash \
+                      --eInvoiceBridge.Core:Filter:InvoiceId=000001 --eInvoiceBridge.Cli:CreateZUGfERD=true
+
+                Exit codes: 0 success (also when no invoice matches), 1 any error.
+                """);
+        }
+
+        /// <summary>
         /// yesDelete marks an output that is produced only because a later step needs it. It is
         /// deleted in the per-invoice finally block. yes marks an output the user asked for, which
         /// is kept.
@@ -533,13 +576,13 @@ namespace eInvoiceBridge.Cli
             var companyId = config.GetValue<string>("eInvoiceBridge.Core:Filter:Customer");
             if (!string.IsNullOrEmpty(companyId))
             {
-                repository.ApplyFilter(FilterType.Company, companyId);
+                repository.ApplyFilter(FilterType.CustomerName, companyId);
                 filterProvided = true;
             }
             var dateFilter = config.GetValue<string>("eInvoiceBridge.Core:Filter:Date");
             if (!string.IsNullOrEmpty(dateFilter))
             {
-                repository.ApplyFilter(FilterType.InvoiceDate, dateFilter);
+                repository.ApplyFilter(FilterType.Date, dateFilter);
                 filterProvided = true;
             }
             // When no filter setting is given, the repository is cleared instead of processing the

@@ -1,6 +1,7 @@
 using eInvoice.Abstractions.Dto;
 using eInvoice.Connector.GnuCash;
 using eInvoice.Connector.GnuCash.Data.Gnucash;
+using DatabaseHelper = eInvoice.Connector.GnuCash.DatabaseHelper;
 using log4net;
 using Microsoft.Extensions.Configuration;
 using System;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using eInvoice.Core;
+using eInvoice.Connector.GnuCash.Utilities;
 
 namespace eInvoiceBridge.Core;
 
@@ -27,7 +28,7 @@ public class Startup
         var domain = Assembly.GetEntryAssembly()!.GetName().Name;
         // The alias table is loaded from the application directory, not from the working
         // directory, before the configuration is read.
-        aliasTable = CoreStaticHelpers.ReadKeyValueFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "AliasTable.txt"), ':');
+        aliasTable = StaticHelpers.ReadKeyValueFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "AliasTable.txt"), ':');
 
         _config = CoreCommon.GetConfiguration(args, out var configName)!;
         _logger = LogManager.GetLogger(domain);

@@ -19,7 +19,8 @@ namespace eInvoiceBridge.Core
         public enum ValidateOptions
         {
             None = 0,
-            CreateHtmlReport = 1
+            CreateHtmlReport = 1,
+            xrechnungCII = 2
         };
 
         /// <summary>
