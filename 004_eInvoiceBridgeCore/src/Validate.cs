@@ -81,14 +81,12 @@ namespace eInvoiceBridge.Core
                     return ValidateResults.CreateError(msg);
                 }
 
-                // Only "java.exe" under bin is looked for, so this resolves only on Windows-style
-                // Java layouts.
-                string javaExe = Path.Combine(jrePath, "bin", "java.exe");
+                string javaExe = Path.Combine(jrePath, "bin", OperatingSystem.IsWindows() ? "java.exe" : "java");
                 log.Debug($"Nr:{invoiceId}: Resolved Java executable path: {javaExe}");
                 
                 if (!File.Exists(javaExe))
                 {
-                    string msg = $"Nr:{invoiceId}: java.exe not found at path: {javaExe}. If not installed, install Java or remove validation options.";
+                    string msg = $"Nr:{invoiceId}: Java not found at path: {javaExe}. If not installed, install Java or remove validation options.";
                     log.Error(msg);
                     return ValidateResults.CreateError(msg);
                 }
@@ -103,9 +101,10 @@ namespace eInvoiceBridge.Core
                 // Detect validator path dynamically
                 string validatorPath = DetectValidatorPath(log, config);
                 log.Debug($"Nr:{invoiceId}: Validator path: {validatorPath}");
-                // Made absolute before use, because the process runs with the validator folder as
-                // its working directory, so a relative path would resolve against that folder.
+                // Both are made absolute before use, because the process runs with the validator folder
+                // as its working directory, so a relative path would resolve against that folder.
                 resultPath = Path.GetFullPath(resultPath);
+                xmlFile = Path.GetFullPath(xmlFile);
 
                 if (string.IsNullOrEmpty(validatorPath))
                 {

@@ -10,16 +10,18 @@ public sealed class Cli : IDisposable
     public readonly string Folder = Directory.CreateTempSubdirectory("cli-").FullName;
     public readonly string BookFile = Book.CreateSqlite();
 
-    public static string ProgramDll
+    public static string RepoRoot
     {
         get
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(dir!.FullName, "eInvoiceBridge.sln"))) dir = dir.Parent;
-            var config = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
-            return Path.Combine(dir.FullName, "003_eInvoiceBridgeCli", "bin", config, "net10.0", "eInvoiceBridge.Cli.dll");
+            return dir.FullName;
         }
     }
+
+    public static string ProgramDll => Path.Combine(RepoRoot, "003_eInvoiceBridgeCli", "bin",
+        AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug", "net10.0", "eInvoiceBridge.Cli.dll");
 
     /// <summary>Runs with the sample book as connection, unless connect is false.</summary>
     public (int Exit, string Out, string Err) Run(bool connect, params string[] args)
