@@ -597,7 +597,7 @@ public class GnuCashHelper : IDisposable
         DateTime datemaxUtc = datemax.ToUniversalTime();
         DateTime dateminUtc = datemin.ToUniversalTime();
 
-        string accountSql = "SELECT quantity_num, quantity_denom FROM splits inner join transactions as trans on splits.tx_guid=trans.guid WHERE trans.post_date >= :datemin and trans.post_date <= :datemax and account_guid = :guid";
+        string accountSql = "SELECT quantity_num, quantity_denom FROM splits inner join transactions as trans on splits.tx_guid=trans.guid WHERE trans.post_date >= @datemin and trans.post_date <= @datemax and account_guid = @guid";
         if (!_dbHelper.OpenConnection(out Exception? ex))
         {
             return null;
@@ -651,9 +651,9 @@ public class GnuCashHelper : IDisposable
                             "trx.guid as tguid ",
                             "FROM splits ",
                             "inner join transactions as trx on splits.tx_guid=trx.guid ",
-                            "WHERE trx.post_date >= :datemin ",
-                            "and trx.post_date <= :datemax ",
-                            "and splits.account_guid = :guid"
+                            "WHERE trx.post_date >= @datemin ",
+                            "and trx.post_date <= @datemax ",
+                            "and splits.account_guid = @guid"
             ]);
         if (!_dbHelper.OpenConnection(out Exception? ex))
         {
@@ -673,9 +673,9 @@ public class GnuCashHelper : IDisposable
 
                     var currency_guid = (string)rd["currency_guid"];
                     trx.Currency = _commoditiesGUI[(string)rd["currency_guid"]].CurrencySymbol;
-                    // Post dates are stored as UTC text in this fixed format and shown in local
-                    // time.
-                    trx.Date = DateTime.ParseExact((string)rd["post_date"], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).ToLocalTime();
+                    // SQLite stores post dates as UTC text, shown in local time; the servers give a
+                    // DateTime.
+                    trx.Date = ReadValue<DateTime>(rd, "post_date");
                     trx.Description = (string)rd["description"];
                     trx.Guid = (string)rd["tguid"];
                     trx.Reference = (string)rd["num"];
@@ -816,7 +816,7 @@ public class GnuCashHelper : IDisposable
             }
             trx.Guid = CreateGuid();
 
-            var sql1 = "INSERT INTO transactions (guid,currency_guid,num,post_date,enter_date,description) VALUES (:guid, :currency_guid, :num, :post_date, :enter_date, :description);";
+            var sql1 = "INSERT INTO transactions (guid,currency_guid,num,post_date,enter_date,description) VALUES (@guid, @currency_guid, @num, @post_date, @enter_date, @description);";
             if (!_dbHelper.OpenConnection(out Exception? ex))
             {
                 error = ex.Message;
@@ -834,7 +834,7 @@ public class GnuCashHelper : IDisposable
             }
 
             // A slot of type 10 (a GDate) records the posted date for the new transaction.
-            sql1 = "INSERT INTO slots (obj_guid,name,slot_type,int64_val,timespec_val,numeric_val_num,numeric_val_denom, gdate_val) VALUES (:obj_guid, 'date-posted',10,0,'1970-01-01 00:00:00',0,1,:date);";
+            sql1 = "INSERT INTO slots (obj_guid,name,slot_type,int64_val,timespec_val,numeric_val_num,numeric_val_denom, gdate_val) VALUES (@obj_guid, 'date-posted',10,0,'1970-01-01 00:00:00',0,1,@date);";
             using (DbCommand cmd = _dbHelper.CreateCommand(sql1))
             {
                 _dbHelper.AddWithValue(cmd, "obj_guid", trx.Guid);
@@ -844,7 +844,7 @@ public class GnuCashHelper : IDisposable
 
             foreach (var split in splits)
             {
-                sql1 = "INSERT INTO splits ( guid, tx_guid, account_guid, memo, action,reconcile_state,reconcile_date,        value_num, value_denom,quantity_num,quantity_denom)               VALUES (:guid,:tx_guid,:account_guid,:memo,:action,'n'            ,'1970-01-01 00:00:00',:value_num,:value_denom,:value_num,:value_denom);";
+                sql1 = "INSERT INTO splits ( guid, tx_guid, account_guid, memo, action,reconcile_state,reconcile_date,        value_num, value_denom,quantity_num,quantity_denom)               VALUES (@guid,@tx_guid,@account_guid,@memo,@action,'n'            ,'1970-01-01 00:00:00',@value_num,@value_denom,@value_num,@value_denom);";
                 using (DbCommand cmd = _dbHelper.CreateCommand(sql1))
                 {
                     _dbHelper.AddWithValue(cmd, "guid", split.Guid);

@@ -96,12 +96,12 @@ def post(inv, d):
     inv.PostToAccount(receivable, day(d), day(d) + datetime.timedelta(days=14), "Invoice", False, False)
 
 inv1 = invoice("000001", muster, 2, "deliveryDate:=2026-10-31")
-line(inv1, 2, "Consulting", 10, "95.00", tax19, discount=10)
+line(inv1, 1, "Consulting", 10, "95.00", tax19, discount=10)
 line(inv1, 2, "Travel expenses", 1, "49.90", tax19)
 post(inv1, 3)
 
 inv2 = invoice("000002", job, 5, "projectRef:=PRJ-42\ncontractRef:=CT-2026-1")
-line(inv2, 5, "Books", 3, "20.00", tax7)
+line(inv2, 4, "Books", 3, "20.00", tax7)
 line(inv2, 5, "Software licence", 1, "119.00", tax19, included=True)
 post(inv2, 6)
 

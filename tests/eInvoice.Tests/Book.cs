@@ -44,11 +44,16 @@ public static class Book
         return new ConfigurationBuilder().AddInMemoryCollection(values).Build();
     }
 
-    public static GnuCashHelper Open(string? file = null, IConfiguration? settings = null)
+    public static GnuCashHelper Open(string? file = null, IConfiguration? settings = null) => Open(DatabaseTypes.SQLite, file ?? CreateSqlite());
+
+    /// <summary>
+    /// The sample book; on MySQL and PostgreSQL as stubs/gnucash/load.sh servers loads it.
+    /// </summary>
+    public static GnuCashHelper Open(DatabaseTypes type, string? file = null, string password = "gnucash")
     {
-        var helper = new GnuCashHelper(settings ?? Settings(), AliasTable);
-        if (!ConnectStringBuilder.CreateGnuCashConnectString(DatabaseTypes.SQLite, out var ex, out var connect, file ?? CreateSqlite(), null, null, null, null, null)
-            || !helper.Initialize(DatabaseTypes.SQLite, connect!, out ex))
+        var helper = new GnuCashHelper(Settings(), AliasTable);
+        if (!ConnectStringBuilder.CreateGnuCashConnectString(type, out var ex, out var connect, file, "127.0.0.1", null, "gnucash", password, "gnucash")
+            || !helper.Initialize(type, connect!, out ex))
             throw new Exception("Cannot open the sample book", ex);
         return helper;
     }

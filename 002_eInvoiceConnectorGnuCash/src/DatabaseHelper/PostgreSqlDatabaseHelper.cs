@@ -46,7 +46,12 @@ namespace eInvoice.Connector.GnuCash.DatabaseHelper
       // Only commands created by this helper are accepted.
       if (cmd is not NpgsqlCommand sqliteCmd)
         throw new Exception("Expecting postgresql command in AddWithValue");
-      sqliteCmd.Parameters.AddWithValue(parameterName, value);
+      // Text goes untyped, so that PostgreSQL reads it as the column's type (GnuCash's dates are
+      // handed over as text).
+      if (value is string)
+        sqliteCmd.Parameters.Add(new NpgsqlParameter(parameterName, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = value });
+      else
+        sqliteCmd.Parameters.AddWithValue(parameterName, value);
     }
   }
 }
