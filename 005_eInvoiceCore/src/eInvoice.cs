@@ -33,9 +33,6 @@ public class eInvoice
     private static IConfiguration? _config;
     private static IReadOnlyDictionary<string, string>? _aliasTable;
 
-    public static IConfiguration? Configuration => _config;
-    public static IReadOnlyDictionary<string, string>? AliasTable => _aliasTable;
-
     private readonly ILog? _log;
     private readonly IInvoice _invoice;
     private byte[]? _xml;

@@ -44,7 +44,7 @@ public static class Book
         return new ConfigurationBuilder().AddInMemoryCollection(values).Build();
     }
 
-    public static GnuCashHelper Open(string? file = null, IConfiguration? settings = null) => Open(DatabaseTypes.SQLite, file ?? CreateSqlite());
+    public static GnuCashHelper Open() => Open(DatabaseTypes.SQLite, CreateSqlite());
 
     /// <summary>
     /// The sample book; on MySQL and PostgreSQL as stubs/gnucash/load.sh servers loads it.
