@@ -140,7 +140,7 @@ namespace eInvoiceBridge.Core
                 ShellCommand shellCommand = shellCmdResult.Value;
                 var addArguments = new Dictionary<string, string>
                 {
-                    {"srcFile", _srcInvoiceFile }
+                    {"srcFile", Path.GetFullPath(_srcInvoiceFile) }
                 };
                 Result pdfCommandResult = _documentHandling.TryExpandShellCommand(name, _invoice, shellCommand, addArguments);
                 if (pdfCommandResult.IsFailure)

@@ -30,21 +30,17 @@ public class eInvoice
     static readonly HashSet<string> ExemptCategories = new(StringComparer.OrdinalIgnoreCase) { "AE", "E", "K", "G", "O", "Z" };
 
     private static ILog? _defaultLog;
-    private static IConfiguration? _config;
-    private static IReadOnlyDictionary<string, string>? _aliasTable;
 
     private readonly ILog? _log;
     private readonly IInvoice _invoice;
     private byte[]? _xml;
 
     /// <summary>
-    /// Keeps the log, the settings and the alias table for the instances that follow.
+    /// Keeps the log for the instances that follow.
     /// </summary>
     public static void SetConfiguration(ILog log, IConfiguration config, IReadOnlyDictionary<string, string> aliasTable)
     {
         _defaultLog = log;
-        _config = config;
-        _aliasTable = aliasTable;
     }
 
     public eInvoice(ILog log, IInvoice invoice)

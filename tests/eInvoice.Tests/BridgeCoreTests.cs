@@ -11,7 +11,8 @@ public class BridgeCoreTests : IDisposable
 {
     private static readonly ILog Log = LogManager.GetLogger("tests");
     private readonly string _file = Book.CreateSqlite();
-    private readonly string _folder = Directory.CreateTempSubdirectory("core-").FullName;
+    // under the working directory, so that a relative output path stays inside it
+    private readonly string _folder = Directory.CreateDirectory($"core-{Guid.NewGuid():N}").FullName;
 
     public void Dispose()
     {
@@ -103,8 +104,9 @@ public class BridgeCoreTests : IDisposable
         creator.TryCreateInvoiceFile(output);
         Assert.Contains("no command configured", creator.TryCreatePDF().ErrorMessage);
 
+        // a relative output path, as in the shipped settings; the command runs in the output folder
         creator = new InvoiceFileCreator(Log, Settings(template, "cp"), invoice);
-        creator.TryCreateInvoiceFile(output);
+        creator.TryCreateInvoiceFile(Path.GetRelativePath(Environment.CurrentDirectory, output));
         var pdf = creator.TryCreatePDF();
         Assert.True(pdf.IsSuccess, pdf.ErrorMessage);
         Assert.Equal(new[] { "inv.pdf", "inv.txt" }, Directory.GetFiles(Path.Combine(_folder, "out")).Select(Path.GetFileName).OrderBy(f => f));
