@@ -70,10 +70,11 @@ public class GnuCashHelper : IDisposable
         {
             lock (_dbHelperLock)
             {
+                // A connection is closed in finally only if this check opened it, so a caller's
+                // open connection survives.
+                var dbWasOpen = _dbHelper.IsOpen;
                 try
                 {
-                    // The lock table is checked with a fresh connection, which is always closed in
-                    // finally.
                     if (!_dbHelper.OpenConnection(out Exception ex))
                     {
                         throw ex;
@@ -93,7 +94,10 @@ public class GnuCashHelper : IDisposable
                 }
                 finally
                 {
-                    _dbHelper.CloseConnection();
+                    if (dbWasOpen == false)
+                    {
+                        _dbHelper.CloseConnection();
+                    }
                 }
             }
         }
@@ -528,6 +532,13 @@ public class GnuCashHelper : IDisposable
 
     void Dispose(bool disposing)
     {
+        if (disposing)
+        {
+            lock (_dbHelperLock)
+            {
+                _dbHelper?.CloseConnection();
+            }
+        }
     }
 
     public AccountDef? FindAccount(string name, bool regexSearch = false)
@@ -598,30 +609,43 @@ public class GnuCashHelper : IDisposable
         DateTime dateminUtc = datemin.ToUniversalTime();
 
         string accountSql = "SELECT quantity_num, quantity_denom FROM splits inner join transactions as trans on splits.tx_guid=trans.guid WHERE trans.post_date >= @datemin and trans.post_date <= @datemax and account_guid = @guid";
+        // A connection is closed only if this method opened it, so a caller's open connection
+        // survives.
+        var dbWasOpen = _dbHelper.IsOpen;
         if (!_dbHelper.OpenConnection(out Exception? ex))
         {
             return null;
         }
-        using (DbCommand cmd = _dbHelper.CreateCommand(accountSql))
+        try
         {
-            _dbHelper.AddWithValue(cmd, "guid", acc.Guid);
-            _dbHelper.AddWithValue(cmd, "datemin", dateminUtc);
-            _dbHelper.AddWithValue(cmd, "datemax", datemaxUtc);
-            using (DbDataReader rd = cmd.ExecuteReader())
+            using (DbCommand cmd = _dbHelper.CreateCommand(accountSql))
             {
-                decimal saldo = 0.0M;
-                while (rd.Read())
+                _dbHelper.AddWithValue(cmd, "guid", acc.Guid);
+                _dbHelper.AddWithValue(cmd, "datemin", dateminUtc);
+                _dbHelper.AddWithValue(cmd, "datemax", datemaxUtc);
+                using (DbDataReader rd = cmd.ExecuteReader())
                 {
-                    long monat_num = (long)rd["quantity_num"];
-                    long monat_denom = (long)rd["quantity_denom"];
-                    // Positive and negative splits can be summed separately. For example, passing
-                    // false for negatives returns only the debits.
-                    if ((includePositivValues && monat_num > 0) || (includeNegativValues && monat_num < 0))
+                    decimal saldo = 0.0M;
+                    while (rd.Read())
                     {
-                        saldo += (decimal)monat_num / monat_denom;
+                        long monat_num = (long)rd["quantity_num"];
+                        long monat_denom = (long)rd["quantity_denom"];
+                        // Positive and negative splits can be summed separately. For example, passing
+                        // false for negatives returns only the debits.
+                        if ((includePositivValues && monat_num > 0) || (includeNegativValues && monat_num < 0))
+                        {
+                            saldo += (decimal)monat_num / monat_denom;
+                        }
                     }
+                    return saldo;
                 }
-                return saldo;
+            }
+        }
+        finally
+        {
+            if (dbWasOpen == false)
+            {
+                _dbHelper.CloseConnection();
             }
         }
     }
@@ -655,42 +679,55 @@ public class GnuCashHelper : IDisposable
                             "and trx.post_date <= @datemax ",
                             "and splits.account_guid = @guid"
             ]);
+        // A connection is closed only if this method opened it, so a caller's open connection
+        // survives.
+        var dbWasOpen = _dbHelper.IsOpen;
         if (!_dbHelper.OpenConnection(out Exception? ex))
         {
             return null;
         }
-        using (DbCommand cmd = _dbHelper.CreateCommand(accountSql))
+        try
         {
-            _dbHelper.AddWithValue(cmd, "guid", acc.Guid);
-            _dbHelper.AddWithValue(cmd, "datemin", dateminUtc);
-            _dbHelper.AddWithValue(cmd, "datemax", datemaxUtc);
-            using (DbDataReader rd = cmd.ExecuteReader())
+            using (DbCommand cmd = _dbHelper.CreateCommand(accountSql))
             {
-                while (rd.Read())
+                _dbHelper.AddWithValue(cmd, "guid", acc.Guid);
+                _dbHelper.AddWithValue(cmd, "datemin", dateminUtc);
+                _dbHelper.AddWithValue(cmd, "datemax", datemaxUtc);
+                using (DbDataReader rd = cmd.ExecuteReader())
                 {
-                    Transaction trx = new();
-                    TransactionSplit splt = new();
+                    while (rd.Read())
+                    {
+                        Transaction trx = new();
+                        TransactionSplit splt = new();
 
-                    var currency_guid = (string)rd["currency_guid"];
-                    trx.Currency = _commoditiesGUI[(string)rd["currency_guid"]].CurrencySymbol;
-                    // SQLite stores post dates as UTC text, shown in local time; the servers give a
-                    // DateTime.
-                    trx.Date = ReadValue<DateTime>(rd, "post_date");
-                    trx.Description = (string)rd["description"];
-                    trx.Guid = (string)rd["tguid"];
-                    trx.Reference = (string)rd["num"];
-                    splt.AccountName = acc.Name;
-                    splt.Memo = (string)rd["memo"];
-                    splt.Action = (string)rd["action"];
-                    splt.Guid = (string)rd["sguid"];
-                    long monat_num = (long)rd["quantity_num"];
-                    long monat_denom = (long)rd["quantity_denom"];
-                    splt.Value = (decimal)monat_num / monat_denom;
-                    splt.AccountRef = acc;
-                    splt.TransactionRef = trx;
-                    transactions.Add(splt);
+                        var currency_guid = (string)rd["currency_guid"];
+                        trx.Currency = _commoditiesGUI[(string)rd["currency_guid"]].CurrencySymbol;
+                        // SQLite stores post dates as UTC text, shown in local time; the servers give a
+                        // DateTime.
+                        trx.Date = ReadValue<DateTime>(rd, "post_date");
+                        trx.Description = (string)rd["description"];
+                        trx.Guid = (string)rd["tguid"];
+                        trx.Reference = (string)rd["num"];
+                        splt.AccountName = acc.Name;
+                        splt.Memo = (string)rd["memo"];
+                        splt.Action = (string)rd["action"];
+                        splt.Guid = (string)rd["sguid"];
+                        long monat_num = (long)rd["quantity_num"];
+                        long monat_denom = (long)rd["quantity_denom"];
+                        splt.Value = (decimal)monat_num / monat_denom;
+                        splt.AccountRef = acc;
+                        splt.TransactionRef = trx;
+                        transactions.Add(splt);
+                    }
+                    return transactions;
                 }
-                return transactions;
+            }
+        }
+        finally
+        {
+            if (dbWasOpen == false)
+            {
+                _dbHelper.CloseConnection();
             }
         }
     }
@@ -770,6 +807,9 @@ public class GnuCashHelper : IDisposable
 
     public bool AddTransaction(Transaction trx, IEnumerable<TransactionSplit> splits, out string error)
     {
+        // A connection is closed only if this method opened it, so a caller's open connection
+        // survives.
+        var dbWasOpen = _dbHelper.IsOpen;
         try
         {
             decimal sum = 0;
@@ -782,7 +822,7 @@ public class GnuCashHelper : IDisposable
             var guid_post_date = ConvertToGnuCashDate(trx.Date);
             // The posted date slot stores the date as yyyyMMdd. For example, 2 March 2024 is
             // stored as "20240302".
-            var post_date_int = trx.Date.ToUniversalTime().ToString("yyyyMMdd");
+            var post_date_int = trx.Date.ToString("yyyyMMdd");
             var guid_enter_date = ConvertToGnuCashDate(DateTime.Now);
             if (string.IsNullOrEmpty(trx.Currency))
             {
@@ -822,8 +862,12 @@ public class GnuCashHelper : IDisposable
                 error = ex.Message;
                 return false;
             }
+            // All rows are written in one database transaction, which is rolled back when it is
+            // disposed without a commit, so a failed insert leaves no unbalanced booking.
+            using var dbTransaction = _dbHelper.Connection!.BeginTransaction();
             using (DbCommand cmd = _dbHelper.CreateCommand(sql1))
             {
+                cmd.Transaction = dbTransaction;
                 _dbHelper.AddWithValue(cmd, "guid", trx.Guid);
                 _dbHelper.AddWithValue(cmd, "currency_guid", cur.Guid);
                 _dbHelper.AddWithValue(cmd, "num", trx.Reference ?? string.Empty);
@@ -837,6 +881,7 @@ public class GnuCashHelper : IDisposable
             sql1 = "INSERT INTO slots (obj_guid,name,slot_type,int64_val,timespec_val,numeric_val_num,numeric_val_denom, gdate_val) VALUES (@obj_guid, 'date-posted',10,0,'1970-01-01 00:00:00',0,1,@date);";
             using (DbCommand cmd = _dbHelper.CreateCommand(sql1))
             {
+                cmd.Transaction = dbTransaction;
                 _dbHelper.AddWithValue(cmd, "obj_guid", trx.Guid);
                 _dbHelper.AddWithValue(cmd, "date", post_date_int);
                 cmd.ExecuteNonQuery();
@@ -847,6 +892,7 @@ public class GnuCashHelper : IDisposable
                 sql1 = "INSERT INTO splits ( guid, tx_guid, account_guid, memo, action,reconcile_state,reconcile_date,        value_num, value_denom,quantity_num,quantity_denom)               VALUES (@guid,@tx_guid,@account_guid,@memo,@action,'n'            ,'1970-01-01 00:00:00',@value_num,@value_denom,@value_num,@value_denom);";
                 using (DbCommand cmd = _dbHelper.CreateCommand(sql1))
                 {
+                    cmd.Transaction = dbTransaction;
                     _dbHelper.AddWithValue(cmd, "guid", split.Guid);
                     _dbHelper.AddWithValue(cmd, "tx_guid", trx.Guid);
                     _dbHelper.AddWithValue(cmd, "account_guid", split.AccountRef.Guid);
@@ -860,11 +906,19 @@ public class GnuCashHelper : IDisposable
                     cmd.ExecuteNonQuery();
                 }
             }
+            dbTransaction.Commit();
         }
         catch (Exception ex)
         {
             error = ex.Message;
             return false;
+        }
+        finally
+        {
+            if (dbWasOpen == false)
+            {
+                _dbHelper.CloseConnection();
+            }
         }
         return true;
     }
@@ -1549,8 +1603,9 @@ public class GnuCashHelper : IDisposable
                             itemValueNetto /= (1M + taxrate_percent);  // hide 'percentage' taxes
                             // The unit price is rewritten from the net line value so that later
                             // output shows a price without tax. For example, 100 net over quantity
-                            // 2 gives a unit price of 50.
-                            localInvoiceEntry.Price = itemValueNetto / quantity;        // adjust unit price to hide taxes
+                            // 2 gives a unit price of 50. A zero quantity takes the price without
+                            // the percentage tax, so nothing is divided by zero.
+                            localInvoiceEntry.Price = quantity != 0M ? itemValueNetto / quantity : localInvoiceEntry.Price / (1M + taxrate_percent);        // adjust unit price to hide taxes
                         }
                         decimal itemValueAfterDiscount = itemValueNetto;
 
@@ -1625,9 +1680,9 @@ public class GnuCashHelper : IDisposable
                                 }
                             }
                         }
-                        // Only lines with positive tax go into the per-rate summary. Zero-rated
-                        // lines and negative (credit note) lines contribute no tax entry here.
-                        if (taxAbsolute > 0.0M)
+                        // Only lines with tax go into the per-rate summary. Zero-rated lines
+                        // contribute no tax entry here; negative (credit note) lines reduce it.
+                        if (taxAbsolute != 0.0M)
                         {
                             if (!locInvoice._taxEntries.TryGetValue(taxrate_percent, out var taxentry))
                             {
@@ -1752,6 +1807,8 @@ public class GnuCashHelper : IDisposable
         catch (Exception ex)
         {
             firstError = ex.Message;
+            // A failure before the invoice was read still returns an invoice that carries the error.
+            locInvoice ??= new Invoice { InvoiceId = invoiceId };
         }
         // Valid and ErrorMsg reflect whichever message was assigned last. Any message marks the
         // invoice invalid, but the invoice is still returned.

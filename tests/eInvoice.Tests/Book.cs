@@ -19,14 +19,18 @@ public static class Book
     public static string CreateSqlite()
     {
         var file = Path.Combine(Path.GetTempPath(), $"book-{Guid.NewGuid():N}.gnucash");
-        using (var connection = new SqliteConnection($"Data Source={file};Pooling=false"))
-        {
-            connection.Open();
-            using var cmd = connection.CreateCommand();
-            cmd.CommandText = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "sample-sqlite.sql"));
-            cmd.ExecuteNonQuery();
-        }
+        Sql(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "sample-sqlite.sql")));
         return file;
+    }
+
+    /// <summary>Runs SQL on a SQLite book and returns the first value it selects.</summary>
+    public static object? Sql(string file, string sql)
+    {
+        using var connection = new SqliteConnection($"Data Source={file};Pooling=false");
+        connection.Open();
+        using var cmd = connection.CreateCommand();
+        cmd.CommandText = sql;
+        return cmd.ExecuteScalar();
     }
 
     public static IConfiguration Settings(Dictionary<string, string?>? more = null)

@@ -1,6 +1,7 @@
 using eInvoice.Abstractions.Interfaces;
 using eInvoice.Connector.GnuCash;
 using eInvoice.Connector.GnuCash.Data.Gnucash;
+using eInvoice.Connector.GnuCash.DatabaseHelper;
 
 namespace eInvoice.Tests;
 
@@ -8,11 +9,19 @@ namespace eInvoice.Tests;
 /// The sample book read through GnuCashHelper. Expected totals are those GnuCash booked for each
 /// invoice on Accounts Receivable (see stubs/gnucash/make_book.py).
 /// </summary>
+[Collection(nameof(GnuCashBookTests))]
 public class GnuCashBookTests : IDisposable
 {
-    private readonly GnuCashHelper _gnc = Book.Open();
+    private readonly string _file = Book.CreateSqlite();
+    private readonly GnuCashHelper _gnc;
 
-    public void Dispose() => _gnc.Dispose();
+    public GnuCashBookTests() => _gnc = Book.Open(DatabaseTypes.SQLite, _file);
+
+    public void Dispose()
+    {
+        _gnc.Dispose();
+        File.Delete(_file);
+    }
 
     private Invoice Read(string id)
     {
@@ -92,6 +101,23 @@ public class GnuCashBookTests : IDisposable
     }
 
     [Fact]
+    public void Negative_or_zero_quantities_and_a_broken_book()
+    {
+        // the credit note's lines entered as negative quantities; no quantity on the line with tax included
+        Book.Sql(_file, "UPDATE entries SET quantity_num = -quantity_num WHERE invoice = '79ee689c645446248ade1c521e9c8504';"
+            + "UPDATE entries SET quantity_num = 0 WHERE description = 'Software licence'");
+        var credit = Read("000004");
+        Assert.Equal((-49.90M, -9.48M, -59.38M), (credit.NetAmountSum, credit.TaxSum, credit.GrossAmountSum));
+        var licence = (InvoiceEntry)Read("000002").Items[1]!;
+        Assert.Equal((0M, 100.00M), (licence.NetAmount, licence.Price));
+
+        File.WriteAllBytes(_file, []);
+        var broken = _gnc.GetInvoice("000001")!;
+        Assert.Equal((false, "000001"), (broken.Valid, broken.InvoiceId));
+        Assert.Contains("no such table", broken.ErrorMsg);
+    }
+
+    [Fact]
     public void Paid_invoice_has_nothing_left_to_pay()
     {
         var inv = Read("000005");
@@ -134,6 +160,28 @@ public class GnuCashBookTests : IDisposable
         Assert.Contains("Sum of splits must be 0.0", error);
         Assert.False(_gnc.AddTransaction(DateTime.Now, "Unknown", "Office", 1M, "Nope", -1M, out error));
         Assert.Contains("Unknown account", error);
+
+        // east of UTC, local midnight is posted on its own day
+        var tz = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            Assert.True(_gnc.AddTransaction(new DateTime(2026, 12, 3), "Midnight", "Office", 1M, "Bank", -1M, out error), error);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
+        }
+        Assert.Equal("20261203", Book.Sql(_file, "SELECT gdate_val FROM slots JOIN transactions ON obj_guid = guid WHERE description = 'Midnight'"));
+
+        // a database error on the second split leaves nothing booked
+        Book.Sql(_file, "CREATE TRIGGER refuse BEFORE INSERT ON splits WHEN (SELECT count(*) FROM splits WHERE tx_guid = NEW.tx_guid) = 1 "
+            + "BEGIN SELECT RAISE(ABORT, 'second split refused'); END");
+        Assert.False(_gnc.AddTransaction(DateTime.Now, "Refused", "Office", 1M, "Bank", -1M, out error));
+        Assert.Contains("second split refused", error);
+        Assert.Equal(0L, Book.Sql(_file, "SELECT count(*) FROM transactions WHERE description = 'Refused'"));
     }
 
     [Fact]
@@ -145,3 +193,7 @@ public class GnuCashBookTests : IDisposable
         Assert.Equal(notes, GnuCashHelper.ParseNotes(GnuCashHelper.CreateNotes(notes)));
     }
 }
+
+/// <summary>Runs alone: one case sets the process's time zone.</summary>
+[CollectionDefinition(nameof(GnuCashBookTests), DisableParallelization = true)]
+public class GnuCashBookCollection { }

@@ -10,6 +10,7 @@ namespace eInvoice.Connector.GnuCash.Interfaces
     string? ConnectionInformation { get; }
     string? Title { get; }
     string? DatabaseOrFileName { get; }
+    DbConnection? Connection { get; }
     bool IsOpen { get; }
     bool OpenConnection(out Exception? exception);
     void CloseConnection();
