@@ -105,12 +105,12 @@ namespace eInvoiceBridge.Core
 
         /// <summary>
         /// Filters compose: each call narrows the current result further instead of starting again
-        /// from the original list.
+        /// from the original list. A filter that throws is not recorded.
         /// </summary>
         public void ApplyFilter(FilterType filterType, string pattern)
         {
-            _filters.Add((filterType, pattern));
             _invoiceOverviews = ApplyFilter(_invoiceOverviews ?? _invoiceOverviewsOriginal, filterType, pattern);
+            _filters.Add((filterType, pattern));
         }
 
         /// <summary>

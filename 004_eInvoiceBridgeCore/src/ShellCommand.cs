@@ -53,9 +53,9 @@ public record ShellCommand
             {
                 ExePath += Path.DirectorySeparatorChar;
             }
-            // This changes ExePath and Cmd on the instance itself, so a second call on the same
-            // object adds ExePath again.
-            Cmd = ExePath + Cmd;
+            // Cmd itself stays as configured, so a second call on the same object runs the same
+            // command.
+            var cmd = ExePath + Cmd;
 
             if (outputErrToFile)
             {
@@ -70,7 +70,7 @@ public record ShellCommand
 
             var psi = new ProcessStartInfo
             {
-                FileName = Cmd,
+                FileName = cmd,
                 Arguments = Args,
                 UseShellExecute = false,
                 CreateNoWindow = false,

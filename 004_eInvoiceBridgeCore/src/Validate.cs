@@ -113,15 +113,16 @@ namespace eInvoiceBridge.Core
                 }
 
                 // If no results path is configured, the validator writes into the caller's result
-                // path, which was made absolute just above.
+                // path, which was made absolute just above; a configured one is made absolute too.
                 if (string.IsNullOrEmpty(validatorResults))
                 {
                     validatorResults = resultPath;
                     log.Debug($"Nr:{invoiceId}: Validator result path not configured, using default: {validatorResults}");
                 }
+                validatorResults = Path.GetFullPath(validatorResults);
 
                 // A scenario path that does not exist as given is retried relative to the
-                // validator folder, and then made absolute.
+                // validator folder. Either way it is made absolute.
                 if (!File.Exists(validationSceFile))
                 {
                     string validationSceFileLevel2 = Path.Combine(validatorPath, validationSceFile);
@@ -135,6 +136,10 @@ namespace eInvoiceBridge.Core
                     {
                         validationSceFile = Path.GetFullPath(validationSceFileLevel2);
                     }
+                }
+                else
+                {
+                    validationSceFile = Path.GetFullPath(validationSceFile);
                 }
 
                 log.Debug($"Nr:{invoiceId}: Using validator scenario file: {validationSceFile}");
@@ -151,11 +156,11 @@ namespace eInvoiceBridge.Core
                 // After the ordinal sort, the last match is taken. For example, with
                 // validator-1.2.jar and validator-1.10.jar, 1.2 sorts last, so string order can
                 // pick a version other than the newest.
-                string validatorJar = files[files.Length - 1];
+                string validatorJar = Path.GetFullPath(files[files.Length - 1]);
                 log.Debug($"Nr:{invoiceId}: Using validator JAR: {validatorJar}");
 
                 // Step 3: Output path resolution
-                string outputPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(xmlFile)!, Path.GetFileNameWithoutExtension(xmlFile)) + "-report.html");
+                string outputPath = Path.GetFullPath(Path.Combine(validatorResults, Path.GetFileNameWithoutExtension(xmlFile)) + "-report.html");
                 log.Debug($"Nr:{invoiceId}: Report output path resolved: {outputPath}");
 
                 // Step 4: Validation options
@@ -247,8 +252,9 @@ namespace eInvoiceBridge.Core
                 }
 
                 log.Info($"Nr:{invoiceId}: Validation completed successfully, returning success result.");
-                // These report paths are derived from the input file name and are not checked for
-                // existence. They are returned even when CreateHtmlReport was not requested.
+                // These report paths are derived from the results folder and the input file name
+                // and are not checked for existence. They are returned even when CreateHtmlReport
+                // was not requested.
                 return ValidateResults.CreateSuccess(outputPath, Path.ChangeExtension(outputPath, ".xml"));
             }
             catch (Exception ex)

@@ -2,10 +2,11 @@
 """Stand-in for the KoSIT validator (a Java program that cannot be had here).
 
 Takes the validator's command line: [java options] -jar <jar> -s <scenario> <xml> -o <folder> [-h]
-and checks the XRechnung for real, though only in part: well-formed UN/CEFACT CII, the XRechnung
-3.0 guideline id, the fields that XRechnung requires (its BR-DE rules) and the sums of EN 16931
-(BR-CO-10, -13, -15, -16). It writes <name>-report.xml (and <name>-report.html with -h) into the
--o folder, prints "Acceptable: N Rejected: M" and exits 1 on a rejection.
+(the jar must exist, as for Java) and checks the XRechnung for real, though only in part:
+well-formed UN/CEFACT CII, the XRechnung 3.0 guideline id, the fields that XRechnung requires
+(its BR-DE rules) and the sums of EN 16931 (BR-CO-10, -13, -15, -16). It writes <name>-report.xml
+(and <name>-report.html with -h) into the -o folder, prints "Acceptable: N Rejected: M" and exits
+1 on a rejection.
 """
 import html, os, sys
 import xml.etree.ElementTree as ET
@@ -87,6 +88,9 @@ def main(argv):
             options[a] = True
         elif not a.startswith("-"):
             args.append(a)
+    if not os.path.isfile(options.get("-jar", "")):
+        print(f"Error: Unable to access jarfile {options.get('-jar')}", file=sys.stderr)
+        return 1
     if not args or "-s" not in options or not os.path.isfile(options["-s"]):
         print("usage: java -jar <validator.jar> -s <scenarios.xml> <xml> -o <folder> [-h]", file=sys.stderr)
         return 2

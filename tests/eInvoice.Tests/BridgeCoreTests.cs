@@ -39,6 +39,7 @@ public class BridgeCoreTests : IDisposable
         Assert.Equal(new[] { "000001", "000002", "000003", "000004" }, Ids());
         repository.ApplyFilter(FilterType.Date, "20261110");
         Assert.Equal(new[] { "000003" }, Ids());
+        Assert.ThrowsAny<ArgumentException>(() => repository.ApplyFilter(FilterType.InvoiceId, "r:("));
         Assert.True(repository.Refresh(out _));
         Assert.Equal(new[] { "000003" }, Ids());
         Assert.Equal(6, repository.InvoiceOverviewsOriginal.Count);
@@ -84,6 +85,7 @@ public class BridgeCoreTests : IDisposable
             : new()
             {
                 ["eInvoiceBridge.Core:Document:InvoiceTemplate"] = templateName,
+                ["eInvoiceBridge.Core:PDFCreation:txt:ExePath"] = "/usr/bin",
                 ["eInvoiceBridge.Core:PDFCreation:txt:Cmd"] = cmd,
                 ["eInvoiceBridge.Core:PDFCreation:txt:Args"] = "\"{{ srcFile }}\" \"{{ srcFile | replace: '.txt', '.pdf' }}\"",
                 ["eInvoiceBridge.Core:PDFCreation:txt:RunTwice"] = "true",

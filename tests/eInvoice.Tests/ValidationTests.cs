@@ -1,6 +1,7 @@
 using eInvoice.Connector.GnuCash;
 using eInvoiceBridge.Core;
 using log4net;
+using Microsoft.Extensions.Configuration;
 using static eInvoiceBridge.Core.Validate;
 
 namespace eInvoice.Tests;
@@ -12,7 +13,8 @@ public class ValidationTests : IDisposable
 {
     private static readonly ILog Log = LogManager.GetLogger("tests");
     private readonly GnuCashHelper _gnc = Book.Open();
-    private readonly string _folder = Directory.CreateTempSubdirectory("validation-").FullName;
+    // under the working directory, so that a relative path stays inside it
+    private readonly string _folder = Directory.CreateDirectory($"validation-{Guid.NewGuid():N}").FullName;
 
     public void Dispose()
     {
@@ -44,6 +46,23 @@ public class ValidationTests : IDisposable
         Assert.True(result.Success, result.ErrorMsg);
         Assert.Contains("valid=\"true\"", File.ReadAllText(Path.Combine(_folder, "report", "xrechnung-000002-report.xml")));
         Assert.True(File.Exists(Path.Combine(_folder, "report", "xrechnung-000002-report.html")));
+        Assert.Equal(Path.Combine(_folder, "report", "xrechnung-000002-report.xml"), result.ReportXml);
+    }
+
+    [Fact]
+    public void Relative_paths_in_the_settings_are_taken_from_the_working_directory()
+    {
+        string Relative(params string[] path) => Path.GetRelativePath(Environment.CurrentDirectory, Path.Combine(path));
+        var validator = Path.Combine(Cli.RepoRoot, "stubs", "validator", "Validator");
+        var settings = new ConfigurationBuilder().AddConfiguration(Settings(scenario: Relative(validator, "scenarios.xml")))
+            .AddInMemoryCollection(new Dictionary<string, string?>
+            {
+                ["eInvoiceBridge.Core:Validation:ValidatorPath"] = Relative(validator),
+                ["eInvoiceBridge.Core:Validation:ValidatorResultsPath"] = Relative(_folder, "results"),
+            }).Build();
+        var (result, _) = Run(settings: settings);
+        Assert.True(result.Success, result.ErrorMsg);
+        Assert.True(File.Exists(Path.Combine(_folder, "results", "xrechnung-000002-report.xml")));
     }
 
     [Fact]
