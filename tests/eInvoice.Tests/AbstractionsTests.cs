@@ -31,6 +31,8 @@ public class AbstractionsTests
         Assert.Equal(("M5H 2N2", "Toronto", "ON"), (ca.PostCode, ca.City, ca.SubCountry));
         var jp = Parse("1-1 Chiyoda", "〒100-0001", "Chiyoda, Tokyo", "Japan");
         Assert.Equal(("100-0001", "Chiyoda", "Tokyo"), (jp.PostCode, jp.City, jp.SubCountry));
+        var jpComma = Parse("1-1 Marunouchi, Chiyoda-ku", "〒100-0005", "Chiyoda, Tokyo", "Japan");
+        Assert.Equal(("100-0005", "Chiyoda", "Tokyo"), (jpComma.PostCode, jpComma.City, jpComma.SubCountry));
         // a short country code in front of the postcode line: "US - ..."
         var us = Parse("5th Avenue 1", "US - New York, NY 10001");
         Assert.Equal(("US", "New York", "NY", "10001"), (us.CountryCode, us.City, us.SubCountry, us.PostCode));

@@ -115,7 +115,8 @@ public static class AddressParser
     private static void ExtractTownAndZipForJP(AddressData addr, int lastEntryIndex)
     {
         // Unlike the other extractors this loop never breaks. Every non-empty line is checked, so
-        // a lower line can overwrite PostCode, City or SubCountry set from a higher one.
+        // a higher line can overwrite PostCode; City and SubCountry come from the lowest line
+        // that holds both, so a street line above with a comma keeps them.
         for (int i = lastEntryIndex - 1; i >= 0; i--)
         {
             var a = addr.AddrLines[i].Trim();
@@ -130,7 +131,7 @@ public static class AddressParser
                 {
                     // check for city and state. We assume it could be just two entries like:  '札幌, 北海道'
                     var components = a.Split(',');
-                    if (components.Length >= 2)
+                    if (components.Length >= 2 && string.IsNullOrEmpty(addr.City))
                     {
                         addr.City = components[0].Trim();
                         addr.SubCountry = components[1].Trim();

@@ -57,12 +57,12 @@ public class CountryHelper
             }
         }
 
-        // Try to get the language WE are running in - to have a proper default value for address detection
-        if (!TryGetCountryByName(System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName, out DefaultCountry))
+        // Try to get the country WE are running in - to have a proper default value for address detection
+        if (!TryGetCountryByName(System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName, out DefaultCountry))
         {
-            // in this case, we just take the language of this country as default language
+            // in this case, we just take Germany as default country
             TryGetCountryByName("Germany", out DefaultCountry);
-            log.Warn($"Country: {System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName} not found in tables. Use german");
+            log.Warn($"Country: {System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName} not found in tables. Use german");
         }
         // DefaultCountry is null here if neither lookup succeeded, and this line then throws.
         log.Info($"Use default country for address detection: {DefaultCountry.Name}");
