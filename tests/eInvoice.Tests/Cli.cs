@@ -3,7 +3,7 @@ using System.Diagnostics;
 namespace eInvoice.Tests;
 
 /// <summary>
-/// Runs the built program (003_eInvoiceBridgeCli) as a user would, in a folder of its own.
+/// Runs the built program (eInvoiceBridge.Cli) as a user would, in a folder of its own.
 /// </summary>
 public sealed class Cli : IDisposable
 {
@@ -20,7 +20,7 @@ public sealed class Cli : IDisposable
         }
     }
 
-    public static string ProgramDll => Path.Combine(RepoRoot, "003_eInvoiceBridgeCli", "bin",
+    public static string ProgramDll => Path.Combine(RepoRoot, "eInvoiceBridge.Cli", "bin",
         AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug", "net10.0", "eInvoiceBridge.Cli.dll");
 
     /// <summary>Runs with the sample book as connection, unless connect is false.</summary>
