@@ -110,9 +110,9 @@ public class GnuCashHelper : IDisposable
     {
         if (readOnly == false)
         {
-            return $"Data Source='{_connectString}';Mode=ReadWrite;Pooling=false"; ;
+            return $"Data Source='{_connectString}';Mode=ReadWrite;Pooling=false";
         }
-        return $"Data Source='{_connectString}';Mode=ReadOnly;Pooling=false"; ;
+        return $"Data Source='{_connectString}';Mode=ReadOnly;Pooling=false";
     }
 
     public bool OpenConnection()
@@ -149,7 +149,7 @@ public class GnuCashHelper : IDisposable
     private AccountReader _accountReader = new();
     private CommodityReader _commodityReader = new();
     private Dictionary<string, AccountDef> _accountsDict = [], _accountsGuidDict = [];
-    private Dictionary<string, Commodities> _commodities = [], _commoditiesGUI = [];
+    private Dictionary<string, Commodities> _commodities = [], _commoditiesByGuid = [];
     private Dictionary<string, BillTerms> _billTerms = [];
     private Dictionary<string, CustomerData> _customers = [];
     private Dictionary<string, Job> _jobs = [];
@@ -213,7 +213,7 @@ public class GnuCashHelper : IDisposable
         }
         return true;
     }
-    private bool ReadBillTermns(IDatabaseHelper iDB, out Exception? except)
+    private bool ReadBillTerms(IDatabaseHelper iDB, out Exception? except)
     {
         except = null;
         using (DbCommand cmd = iDB.CreateCommand("SELECT * FROM billterms"))
@@ -302,15 +302,15 @@ public class GnuCashHelper : IDisposable
                         {
                             // Throws if the entry points to an unknown tax table or account. The
                             // catch below reports this as a read error of taxtable_entries.
-                            var taxTable1 = _taxTables[taxtable];
-                            var taxTableEntry1 = new TaxTableEntry
+                            var table = _taxTables[taxtable];
+                            var entry = new TaxTableEntry
                             {
-                                TaxTableRef = taxTable1,
+                                TaxTableRef = table,
                                 AccountRef = _accountsGuidDict[account],
                                 Amount = (decimal)amount_num / amount_denom,
                                 TaxType = (TaxTypes)type,
                             };
-                            taxTable1.TableEntries.Add(taxTableEntry1);
+                            table.TableEntries.Add(entry);
                         }
                     }
                 }
@@ -370,7 +370,7 @@ public class GnuCashHelper : IDisposable
                             case 2: result[n] = this.ReadValue<double>(reader, "double_val"); break;
                             case 4: result[n] = this.ReadValue<string>(reader, "string_val"); break;
                             case 5: result[n] = this.ReadValue<string>(reader, "guid_val"); break;
-                            case 6: var ts = this.ReadValue<DateTime?>(reader, "timespec_val"); result[n] = ts; break; // Timestamp   interpreted as DateTime in 'timespec_val'
+                            case 6: result[n] = this.ReadValue<DateTime?>(reader, "timespec_val"); break; // Timestamp   interpreted as DateTime in 'timespec_val'
                         }
                     }
                 }
@@ -487,12 +487,12 @@ public class GnuCashHelper : IDisposable
                     return false;
                 }
                 (_accountsDict, _accountsGuidDict) = _accountReader.Read(_dbHelper, ReadValueWrapper);
-                (_commodities, _commoditiesGUI) = _commodityReader.Read(_dbHelper, ReadValueWrapper);
+                (_commodities, _commoditiesByGuid) = _commodityReader.Read(_dbHelper, ReadValueWrapper);
 
                 // The read order matters. Bill terms must exist before customers resolve their
                 // terms. Customers must exist before jobs resolve their owner. Accounts and tax
                 // tables must exist before tax table entries look them up.
-                ReadBillTermns(_dbHelper, out except);
+                ReadBillTerms(_dbHelper, out except);
                 if (except != null) return false;
                 if (!RefreshCustomerAndJobs(_dbHelper, out except)) return false;
                 ReadTaxTables(_dbHelper, out except);
@@ -628,13 +628,13 @@ public class GnuCashHelper : IDisposable
                     decimal saldo = 0.0M;
                     while (rd.Read())
                     {
-                        long monat_num = (long)rd["quantity_num"];
-                        long monat_denom = (long)rd["quantity_denom"];
+                        long quantity_num = (long)rd["quantity_num"];
+                        long quantity_denom = (long)rd["quantity_denom"];
                         // Positive and negative splits can be summed separately. For example, passing
                         // false for negatives returns only the debits.
-                        if ((includePositivValues && monat_num > 0) || (includeNegativValues && monat_num < 0))
+                        if ((includePositivValues && quantity_num > 0) || (includeNegativValues && quantity_num < 0))
                         {
-                            saldo += (decimal)monat_num / monat_denom;
+                            saldo += (decimal)quantity_num / quantity_denom;
                         }
                     }
                     return saldo;
@@ -701,7 +701,7 @@ public class GnuCashHelper : IDisposable
                         TransactionSplit splt = new();
 
                         var currency_guid = (string)rd["currency_guid"];
-                        trx.Currency = _commoditiesGUI[(string)rd["currency_guid"]].CurrencySymbol;
+                        trx.Currency = _commoditiesByGuid[currency_guid].CurrencySymbol;
                         // SQLite stores post dates as UTC text, shown in local time; the servers give a
                         // DateTime.
                         trx.Date = ReadValue<DateTime>(rd, "post_date");
@@ -712,9 +712,9 @@ public class GnuCashHelper : IDisposable
                         splt.Memo = (string)rd["memo"];
                         splt.Action = (string)rd["action"];
                         splt.Guid = (string)rd["sguid"];
-                        long monat_num = (long)rd["quantity_num"];
-                        long monat_denom = (long)rd["quantity_denom"];
-                        splt.Value = (decimal)monat_num / monat_denom;
+                        long quantity_num = (long)rd["quantity_num"];
+                        long quantity_denom = (long)rd["quantity_denom"];
+                        splt.Value = (decimal)quantity_num / quantity_denom;
                         splt.AccountRef = acc;
                         splt.TransactionRef = trx;
                         transactions.Add(splt);
@@ -778,10 +778,9 @@ public class GnuCashHelper : IDisposable
 
                     transactions.Add(splt);
 
-                    var val = (decimal)num / denom;
                     // Positive splits add up to the invoice total, and negative splits to the
                     // payments.
-                    if (val > 0) posSum += val; else negSum += val;
+                    if (splt.Value > 0) posSum += splt.Value; else negSum += splt.Value;
                 }
 
                 return transactions;
@@ -819,11 +818,11 @@ public class GnuCashHelper : IDisposable
             {
                 trx.Date = DateTime.Now;
             }
-            var guid_post_date = ConvertToGnuCashDate(trx.Date);
+            var post_date = ConvertToGnuCashDate(trx.Date);
             // The posted date slot stores the date as yyyyMMdd. For example, 2 March 2024 is
             // stored as "20240302".
             var post_date_int = trx.Date.ToString("yyyyMMdd");
-            var guid_enter_date = ConvertToGnuCashDate(DateTime.Now);
+            var enter_date = ConvertToGnuCashDate(DateTime.Now);
             if (string.IsNullOrEmpty(trx.Currency))
             {
                 trx.Currency = "EUR";
@@ -871,8 +870,8 @@ public class GnuCashHelper : IDisposable
                 _dbHelper.AddWithValue(cmd, "guid", trx.Guid);
                 _dbHelper.AddWithValue(cmd, "currency_guid", cur.Guid);
                 _dbHelper.AddWithValue(cmd, "num", trx.Reference ?? string.Empty);
-                _dbHelper.AddWithValue(cmd, "post_date", guid_post_date);
-                _dbHelper.AddWithValue(cmd, "enter_date", guid_enter_date);
+                _dbHelper.AddWithValue(cmd, "post_date", post_date);
+                _dbHelper.AddWithValue(cmd, "enter_date", enter_date);
                 _dbHelper.AddWithValue(cmd, "description", trx.Description ?? string.Empty);
                 cmd.ExecuteNonQuery();
             }
@@ -950,11 +949,11 @@ public class GnuCashHelper : IDisposable
 
     private bool RefreshCustomerAndJobs(IDatabaseHelper dbHelper, out Exception except)
     {
-        var sql1 = "SELECT * FROM customers";
-        var sql2 = "SELECT * FROM jobs";
+        var customerSql = "SELECT * FROM customers";
+        var jobSql = "SELECT * FROM jobs";
         except = null;
 
-        using (DbCommand cmd = dbHelper.CreateCommand(sql1))
+        using (DbCommand cmd = dbHelper.CreateCommand(customerSql))
         {
             try
             {
@@ -1017,7 +1016,7 @@ public class GnuCashHelper : IDisposable
             }
         }
 
-        using (DbCommand cmd = dbHelper.CreateCommand(sql2))
+        using (DbCommand cmd = dbHelper.CreateCommand(jobSql))
         {
             try
             {
@@ -1208,12 +1207,11 @@ public class GnuCashHelper : IDisposable
         // A missing active flag counts as inactive.
         invoice.Active = this.ReadValue<long?>(rd, "active").GetValueOrDefault() != 0;
         // Throws for an unknown currency guid.
-        invoice.Currency = _commoditiesGUI[this.ReadValue<string>(rd, "currency")].CurrencySymbol;
+        invoice.Currency = _commoditiesByGuid[this.ReadValue<string>(rd, "currency")].CurrencySymbol;
         invoice.Symbol = CurrencyHelper.GetCurrencySymbol(invoice.Currency);
         invoice.Notes = new NotesParser(notes, _appSettingsData.NotesDelimiter, null);
         invoice.Buyer = GetCustomerByGuidOrJob(guid_customer_or_job);
         var owner_type = this.ReadValue<int?>(rd, "owner_type");
-        var owner_guid = this.ReadValue<string>(rd, "owner_guid");
         // Owner type 3 marks a job, and the job is attached when it is known.
         if (owner_type == 3)
         {
@@ -1385,7 +1383,7 @@ public class GnuCashHelper : IDisposable
         try
         {
             // ===================================================================
-            // 1) Rechnungs-Grunddaten auslesen
+            // Rechnungs-Grunddaten auslesen
             // ===================================================================
             using (DbCommand cmd = _dbHelper.CreateCommand("SELECT * from invoices WHERE id=@id"))
             {
@@ -1433,7 +1431,7 @@ public class GnuCashHelper : IDisposable
 
 
             // ===================================================================
-            // 5) Hauptteil der Rechnung aufbauen
+            // Hauptteil der Rechnung aufbauen
             // ===================================================================
             locInvoice.Valid = true;
 
@@ -1466,7 +1464,7 @@ public class GnuCashHelper : IDisposable
                         var localInvoiceEntry = new InvoiceEntry
                         {
                             Guid = this.ReadValue<string>(rd, "guid"),
-                            Position = ((i + 1)).ToString(),
+                            Position = (i + 1).ToString(),
                             Date = this.ReadValue<DateTime?>(rd, "date"),
                             DateEntered = this.ReadValue<DateTime?>(rd, "date_entered"),
                             Description = this.ReadValue<string>(rd, "description"),
@@ -1610,7 +1608,7 @@ public class GnuCashHelper : IDisposable
                         decimal itemValueAfterDiscount = itemValueNetto;
 
                         // hier errechnet sich die Position nach Steuer und rabatt
-                        // Device-ModesSollen wir vorher die MwSt abziehen und den Netto Preis winnen bevor der Abzug gilt oder umgekehrt?
+                        // Sollen wir vorher die MwSt abziehen und den Netto Preis gewinnen bevor der Abzug gilt oder umgekehrt?
                         if (itemDiscount != 0.0M)
                         {
                             switch (disc_how)
@@ -1932,11 +1930,11 @@ public class GnuCashHelper : IDisposable
                 {
                     // Each line is split at its first colon. The key is lowercased and the value
                     // trimmed. For example, "VAT: DE1" gives "vat" = "DE1".
-                    int val = line.IndexOfAny([':']);
-                    if (val > 0)
+                    int idx = line.IndexOfAny([':']);
+                    if (idx > 0)
                     {
-                        var key = line[..val].ToLowerInvariant();
-                        dict[key] = line[(val + 1)..].Trim();
+                        var key = line[..idx].ToLowerInvariant();
+                        dict[key] = line[(idx + 1)..].Trim();
                     }
                     else
                     {

@@ -48,9 +48,9 @@ namespace eInvoice.Connector.GnuCash.DatabaseHelper
     {
       // Commands must come from this helper's CreateCommand, otherwise the cast fails and this
       // throws.
-      if (cmd is not MySqlCommand sqliteCmd)
+      if (cmd is not MySqlCommand mySqlCmd)
         throw new Exception("Expecting sqlite command in AddWithValue");
-      sqliteCmd.Parameters.AddWithValue(parameterName, value);
+      mySqlCmd.Parameters.AddWithValue(parameterName, value);
     }
   }
 }

@@ -44,14 +44,14 @@ namespace eInvoice.Connector.GnuCash.DatabaseHelper
     public override void AddWithValue(DbCommand cmd, string parameterName, object value)
     {
       // Only commands created by this helper are accepted.
-      if (cmd is not NpgsqlCommand sqliteCmd)
+      if (cmd is not NpgsqlCommand npgsqlCmd)
         throw new Exception("Expecting postgresql command in AddWithValue");
       // Text goes untyped, so that PostgreSQL reads it as the column's type (GnuCash's dates are
       // handed over as text).
       if (value is string)
-        sqliteCmd.Parameters.Add(new NpgsqlParameter(parameterName, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = value });
+        npgsqlCmd.Parameters.Add(new NpgsqlParameter(parameterName, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = value });
       else
-        sqliteCmd.Parameters.AddWithValue(parameterName, value);
+        npgsqlCmd.Parameters.AddWithValue(parameterName, value);
     }
   }
 }

@@ -55,7 +55,7 @@ namespace eInvoice.Connector.GnuCash.Utilities
     }
 
     /// <summary>
-    /// ✅ ISO 3166-1 alpha-2 code (e.g., "DE", "ES", "US")
+    /// ISO 3166-1 alpha-2 code (e.g., "DE", "ES", "US")
     /// </summary>
     public static string? GetTwoLetterISORegion()
     {
