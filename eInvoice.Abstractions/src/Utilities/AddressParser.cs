@@ -1,5 +1,4 @@
 using eInvoice.Abstractions.Dto;
-using static System.Net.Mime.MediaTypeNames;
 
 namespace eInvoice.Abstractions.Utilities;
 

@@ -11,7 +11,7 @@ namespace eInvoice.Abstractions.Utilities;
 /// </summary>
 public class CountryHelper
 {
-    static string CountyFileName = "countries.json";
+    static string CountryFileName = "countries.json";
 
     static Dictionary<string, CountryData> CountryName2Code = new(StringComparer.OrdinalIgnoreCase);
     static Dictionary<string, CountryData> CountryShortCode = new(StringComparer.OrdinalIgnoreCase);
@@ -29,7 +29,7 @@ public class CountryHelper
     /// <exception cref="FileNotFoundException"></exception>
     public static void Initialize(ILog log)
     {
-        string dataPath = StaticHelper.FindAndExpandConfigurationFile(CountyFileName);
+        string dataPath = StaticHelper.FindAndExpandConfigurationFile(CountryFileName);
         if (string.IsNullOrEmpty(dataPath))
         {
             throw new FileNotFoundException($"CountryHelper: countries.json file not found in the config directory.");
