@@ -2,7 +2,6 @@ using Microsoft.Extensions.Configuration;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.IO;
@@ -31,8 +30,6 @@ namespace eInvoiceBridge.Cli
 
             ILog? log = null;
 
-            var swTotal = Stopwatch.StartNew();
-
             // Help is handled before Startup runs, so it works without a configuration file or
             // database and exits with 0.
             if (args.Length == 0 || args.Contains("-h") || args.Contains("--help") || args.Contains("-?"))
@@ -47,8 +44,7 @@ namespace eInvoiceBridge.Cli
                 var appStart = new Startup(args);
                 var config = appStart.Configuration;
                 var databaseConfiguration = appStart.DatabaseConfiguration;
-                var log4netLogger = appStart.Logger;
-                log = log4netLogger; // Assign to log instead of shadowing
+                log = appStart.Logger;
                 var aliasTable = appStart.AliasTable;
 
                 // Set the configuration for GnuCash library and apply enrichment alias table
@@ -86,7 +82,7 @@ namespace eInvoiceBridge.Cli
                 }
 
                 // Read the addresses configuration
-                var adresses = StaticHelper.TryGetConfigurationOrThrow<AddressesConfig>(log, config, AddressesConfig.AddressesSection);
+                var addresses = StaticHelper.TryGetConfigurationOrThrow<AddressesConfig>(log, config, AddressesConfig.AddressesSection);
 
                 // Load the invoice overviews for filtering processing
                 if (!repository.Refresh(out databaseException, true))
@@ -95,10 +91,10 @@ namespace eInvoiceBridge.Cli
                 }
 
                 // Dump addresses if configured
-                if (adresses.Dump)
+                if (addresses.Dump)
                 {
-                    var destination = adresses.OutputFile;
-                    var delimiter = adresses.Delimiter;                    
+                    var destination = addresses.OutputFile;
+                    var delimiter = addresses.Delimiter;                    
 
                     try
                     {
@@ -111,13 +107,13 @@ namespace eInvoiceBridge.Cli
                             // ToEncoding is called.
                             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 
-                            var cfgPath = adresses.Encoding;
-                            if (cfgPath == null)
+                            var encodingName = addresses.Encoding;
+                            if (encodingName == null)
                             {
                                 log?.Info("Encoding configuration is missing. Using default UTF-8 encoding.");
                             } else
                             {
-                               encoding = cfgPath.ToEncoding(log);
+                               encoding = encodingName.ToEncoding(log);
                             }
                             
                         } catch (Exception ex)
@@ -169,7 +165,7 @@ namespace eInvoiceBridge.Cli
                     }
                 }
 
-                // -------- New Filter Handling --------
+                // -------- Filter Handling --------
                 ApplyConfigurationFilters(config, repository);
 
                 var overview = repository.InvoiceOverviews;
@@ -250,7 +246,7 @@ namespace eInvoiceBridge.Cli
                         }
                     }
 
-                    // -------- Optimized Processing: Load Each Invoice Once, Parallel Export --------
+                    // -------- Processing: Load Each Invoice Once, Parallel Export --------
                     if (createExpandedTemplate != CreationFlags.no || createXRechnung != CreationFlags.no)
                     {
                         // The ids come from the filtered overviews, so only matching invoices are
@@ -360,13 +356,12 @@ namespace eInvoiceBridge.Cli
                                     }
                                     // An invalid invoice skips XRechnung, validation and ZUGfERD.
                                     // The template and PDF above have already been written for it.
-                                    var valid = invoice.Valid;
                                     if (!invoice.Valid)
                                     {
                                         log?.Error($"Nr:{invoiceNr}: The invoice has an error. No further processing:  {invoice.ErrorMsg}");
                                         result = false;
                                     }
-                                    if (valid)
+                                    if (invoice.Valid)
                                     {
                                         if (createXRechnung != CreationFlags.no || createZUGfERDForInvoice != CreationFlags.no)
                                         {
@@ -416,10 +411,10 @@ namespace eInvoiceBridge.Cli
                                                     if (doValidation)
                                                     {
                                                         //------------ Embed xRechnung into PDF ---------------
-                                                        var zucResult = fileCreator.TryEmbedXRechnungIntoPDF(pdfOutputFile, createPDF == CreationFlags.yes);
-                                                        if (zucResult.IsFailure)
+                                                        var zugferdResult = fileCreator.TryEmbedXRechnungIntoPDF(pdfOutputFile, createPDF == CreationFlags.yes);
+                                                        if (zugferdResult.IsFailure)
                                                         {
-                                                            log?.Error($"Nr:{invoiceNr}: Failed to embed xRechnung into PDF: {zucResult.ErrorMessage}");
+                                                            log?.Error($"Nr:{invoiceNr}: Failed to embed xRechnung into PDF: {zugferdResult.ErrorMessage}");
                                                             result = false;
                                                         }
                                                         else
@@ -496,12 +491,10 @@ namespace eInvoiceBridge.Cli
                 System.Console.WriteLine(msg);
                 log?.Error(msg);
             }
-            ;
             var exitCode = result ? 0 : 1;
             // The exit code is also set on Environment so it holds even if the process is ended by
             // another path.
             System.Environment.ExitCode = exitCode;
-            var totalSec = swTotal.Elapsed.TotalSeconds;
             return exitCode;
         }
 
@@ -567,16 +560,16 @@ namespace eInvoiceBridge.Cli
         private static void ApplyConfigurationFilters(IConfiguration config, InvoiceRepository repository)
         {
             bool filterProvided = false;
-            var invRef = config.GetValue<string>("eInvoiceBridge.Core:Filter:InvoiceId");
-            if (!string.IsNullOrEmpty(invRef))
+            var invoiceId = config.GetValue<string>("eInvoiceBridge.Core:Filter:InvoiceId");
+            if (!string.IsNullOrEmpty(invoiceId))
             {
-                repository.ApplyFilter(FilterType.InvoiceId, invRef);
+                repository.ApplyFilter(FilterType.InvoiceId, invoiceId);
                 filterProvided = true;
             }
-            var companyId = config.GetValue<string>("eInvoiceBridge.Core:Filter:Customer");
-            if (!string.IsNullOrEmpty(companyId))
+            var customer = config.GetValue<string>("eInvoiceBridge.Core:Filter:Customer");
+            if (!string.IsNullOrEmpty(customer))
             {
-                repository.ApplyFilter(FilterType.CustomerName, companyId);
+                repository.ApplyFilter(FilterType.CustomerName, customer);
                 filterProvided = true;
             }
             var dateFilter = config.GetValue<string>("eInvoiceBridge.Core:Filter:Date");

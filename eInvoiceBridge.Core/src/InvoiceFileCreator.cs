@@ -2,7 +2,6 @@ using eInvoice.Abstractions.Interfaces;
 using eInvoice.Connector.GnuCash.Utilities;
 using log4net;
 using Microsoft.Extensions.Configuration;
-using System.IO.Compression;
 
 namespace eInvoiceBridge.Core
 {
@@ -52,7 +51,6 @@ namespace eInvoiceBridge.Core
             }
 
 
-            string invoiceNr = _invoice.InvoiceId;
 
             // Keeping this instance is what lets TryEmbedXRechnungIntoPDF work later; that method
             // fails until this has run.
@@ -67,18 +65,17 @@ namespace eInvoiceBridge.Core
                 try
                 {
                     File.WriteAllBytes(outputFileName, xRechnungData);
-                    _log?.Info($"Nr:{invoiceNr}: XRechnung ({xRechnungData.Length} bytes) written to '{outputFileName}'");
+                    _log?.Info($"Nr:{_invoiceNr}: XRechnung ({xRechnungData.Length} bytes) written to '{outputFileName}'");
                 }
                 catch (Exception ex)
                 {
-                    return Result.Failure($"Nr:{invoiceNr}: Failed to validate XRechnung output file path '{outputFileName}': {ex.ExtMessage()}");
+                    return Result.Failure($"Nr:{_invoiceNr}: Failed to validate XRechnung output file path '{outputFileName}': {ex.ExtMessage()}");
                 }
             return Result.Success();
         }
 
         public Result<string> TryCreateInvoiceFile(string invoiceOutputFileExpanded)
         {
-            string invoiceNr = _invoice.InvoiceId;
 
             Result<(string, string)> templateResult = _documentHandling.FindInvoiceTemplate();
             if (templateResult.IsFailure)
@@ -103,11 +100,11 @@ namespace eInvoiceBridge.Core
             {
                 // Write the content to the targetFileName
                 File.WriteAllText(invoiceOutputFileExpanded, invoiceDataToOutput);
-                _log?.Info($"Nr:{invoiceNr}: Invoice document created successfully at '{invoiceOutputFileExpanded}'.");
+                _log?.Info($"Nr:{_invoiceNr}: Invoice document created successfully at '{invoiceOutputFileExpanded}'.");
             }
             catch (Exception ex)
             {
-                return Result<string>.Failure($"Nr:{invoiceNr}: Failed to write invoice document to '{invoiceOutputFileExpanded}': {ex.Message}");
+                return Result<string>.Failure($"Nr:{_invoiceNr}: Failed to write invoice document to '{invoiceOutputFileExpanded}': {ex.Message}");
             }
             return Result<string>.Success(invoiceOutputFileExpanded);
         }
@@ -217,7 +214,6 @@ namespace eInvoiceBridge.Core
         // to Linux I use playwright to leverage the cross platform capabilities of .NET.
         Result TryCreatePDFFromHtml(string htmlFile, string pdfFile)
         {
-            string invoiceNr = _invoice.InvoiceId;
 
             // Playwright is async but TryCreatePDFFromHtml() is sync → use GetAwaiter().GetResult()
 
@@ -242,12 +238,12 @@ namespace eInvoiceBridge.Core
                     Margin = new Microsoft.Playwright.Margin { Top = "20mm", Bottom = "20mm", Left = "10mm", Right = "10mm" }
                 }).GetAwaiter().GetResult();
 
-                _log?.Info($"Nr:{invoiceNr}: PDF created successfully from HTML at '{pdfFile}'.");
+                _log?.Info($"Nr:{_invoiceNr}: PDF created successfully from HTML at '{pdfFile}'.");
                 return Result.Success();
             }
             catch (Exception ex)
             {
-                return Result.Failure($"Nr:{invoiceNr}: Failed to create PDF from HTML '{htmlFile}': {ex.Message}");
+                return Result.Failure($"Nr:{_invoiceNr}: Failed to create PDF from HTML '{htmlFile}': {ex.Message}");
             }
         }
 

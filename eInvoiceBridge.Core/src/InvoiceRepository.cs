@@ -186,13 +186,13 @@ namespace eInvoiceBridge.Core
         /// passes the input through unchanged, so an empty pattern leaves the result unfiltered.
         /// </summary>
         private List<InvoiceOverview> ApplyFilter(
-                    List<InvoiceOverview> ids,
+                    List<InvoiceOverview> overviews,
                     FilterType filterType,
                     string pattern)
         {
-            if (ids is null || string.IsNullOrEmpty(pattern))
+            if (overviews is null || string.IsNullOrEmpty(pattern))
             {
-                return ids;
+                return overviews;
             }
 
             // A pattern is handled in one of three ways: "r:" selects a raw regex, a pattern
@@ -214,7 +214,7 @@ namespace eInvoiceBridge.Core
                 {
                     case FilterType.CustomerName:
                         {
-                            return ids.Where(i => i?.CustomerName is not null &&
+                            return overviews.Where(i => i?.CustomerName is not null &&
                                 string.Equals(i.CustomerName, pattern, StringComparison.OrdinalIgnoreCase)
                                ).ToList();
                         }
@@ -222,7 +222,7 @@ namespace eInvoiceBridge.Core
                         {
                             // Dates are compared as yyyyMMdd text, so a date pattern must use that
                             // form, for example "20240315", or a wildcard such as "202403*".
-                            return ids.Where(i => i?.InvoiceDate is not null &&
+                            return overviews.Where(i => i?.InvoiceDate is not null &&
                                 string.Equals(
                                     i?.InvoiceDate.Value.ToString("yyyyMMdd"),
                                     pattern,
@@ -235,7 +235,7 @@ namespace eInvoiceBridge.Core
                             // Unlike the other cases, a null InvoiceId is passed to string.Equals
                             // without a null check, which simply returns false for a non-null
                             // pattern.
-                            return ids.Where(i =>
+                            return overviews.Where(i =>
                                 string.Equals(i?.InvoiceId, pattern, StringComparison.OrdinalIgnoreCase))
                                 .ToList();
                         }
@@ -270,17 +270,17 @@ namespace eInvoiceBridge.Core
             {
                 case FilterType.CustomerName:
                     {
-                        return ids.Where(i => i?.CustomerName is not null && rx.IsMatch(i.CustomerName)).ToList();
+                        return overviews.Where(i => i?.CustomerName is not null && rx.IsMatch(i.CustomerName)).ToList();
                     }
                 case FilterType.Date:
                     {
-                        return ids.Where(i => i?.InvoiceDate is not null &&
+                        return overviews.Where(i => i?.InvoiceDate is not null &&
                             rx.IsMatch(i.InvoiceDate.Value.ToString("yyyyMMdd"))).ToList();
                     }
                 case FilterType.InvoiceId:
                 default:
                     {
-                        return ids.Where(i => i?.InvoiceId is not null && rx.IsMatch(i.InvoiceId)).ToList();
+                        return overviews.Where(i => i?.InvoiceId is not null && rx.IsMatch(i.InvoiceId)).ToList();
                     }
             }
         }

@@ -61,11 +61,11 @@ public class Startup
         eInvoice.Core.eInvoice.SetConfiguration(_logger, _config, aliasTable!);
 
         // load default connection
-        if (!CoreCommon.TryGetDatabaseConfiguration(_config, _logger, out _dbConfig!, out var ex1))
+        if (!CoreCommon.TryGetDatabaseConfiguration(_config, _logger, out _dbConfig!, out var dbConfigEx))
         {
             // Rethrows the original exception when there is one; otherwise a generic exception is
             // thrown.
-            if (ex1 != null) throw ex1!;
+            if (dbConfigEx != null) throw dbConfigEx;
             throw new Exception("Could not use default database connection");
         }
 

@@ -125,16 +125,16 @@ namespace eInvoiceBridge.Core
                 // validator folder. Either way it is made absolute.
                 if (!File.Exists(validationSceFile))
                 {
-                    string validationSceFileLevel2 = Path.Combine(validatorPath, validationSceFile);
-                    log.Debug($"Nr:{invoiceId}: Validator scenario file not found in settings, trying local path: {validationSceFileLevel2}");
-                    if (!File.Exists(validationSceFileLevel2))
+                    string scenarioFileInValidatorFolder = Path.Combine(validatorPath, validationSceFile);
+                    log.Debug($"Nr:{invoiceId}: Validator scenario file not found in settings, trying local path: {scenarioFileInValidatorFolder}");
+                    if (!File.Exists(scenarioFileInValidatorFolder))
                     {
-                        log.Error($"Nr:{invoiceId}: Validator scenario file not found: {validationSceFileLevel2}");
-                        return ValidateResults.CreateError($"Nr:{invoiceId}: Validator scenario file '{validationSceFileLevel2}' not found.");
+                        log.Error($"Nr:{invoiceId}: Validator scenario file not found: {scenarioFileInValidatorFolder}");
+                        return ValidateResults.CreateError($"Nr:{invoiceId}: Validator scenario file '{scenarioFileInValidatorFolder}' not found.");
                     }
                     else
                     {
-                        validationSceFile = Path.GetFullPath(validationSceFileLevel2);
+                        validationSceFile = Path.GetFullPath(scenarioFileInValidatorFolder);
                     }
                 }
                 else
